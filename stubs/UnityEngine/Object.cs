@@ -11,7 +11,7 @@ namespace UnityEngine
 		// False for null and for what is no longer in the scene, as for Unity's destroyed objects.
 		public static implicit operator bool(Object o) => o is Component c ? c.gameObject : o is GameObject g ? GameObject.all.Contains(g) : o != null;
 
-		public static Object FindObjectOfType(Type type) => GameObject.all.Where(g => g.activeSelf).SelectMany(g => g.components).FirstOrDefault(type.IsInstanceOfType);
+		public static Object FindObjectOfType(Type type) => GameObject.activeComponents.FirstOrDefault(type.IsInstanceOfType);
 	}
 
 	public class GameObject : Object
@@ -20,6 +20,7 @@ namespace UnityEngine
 		public static List<GameObject> all = new List<GameObject>();
 		public List<Component> components = new List<Component>();
 		public bool activeSelf = true;
+		internal static IEnumerable<Component> activeComponents => all.Where(g => g.activeSelf).SelectMany(g => g.components);
 
 		public GameObject(string name) { this.name = name; all.Add(this); }
 
@@ -79,7 +80,7 @@ namespace UnityEngine
 		// One frame: Start on the active scripts that have not started, then a step of each coroutine. False when none is left.
 		public static bool RunFrame()
 		{
-			foreach (MonoBehaviour b in GameObject.all.Where(g => g.activeSelf).SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray())
+			foreach (MonoBehaviour b in GameObject.activeComponents.OfType<MonoBehaviour>().ToArray())
 				if (!b.started)
 				{
 					b.started = true;
