@@ -102,9 +102,8 @@ public class Sound{
 				www = new WWW(Global.VoiceServer+url+".mp3");
 				yield return www;
 				
-				// isDone is true after the yield even when the request failed, so an error
-				// response still reaches the MP3 reader.
-				if(www.isDone) 
+				// A failed request writes no WAV.
+				if(www.isDone && string.IsNullOrEmpty(www.error))
 				{
 					Stream ms = new MemoryStream(www.bytes);
 					Mp3FileReader reader = new Mp3FileReader(ms);
@@ -129,7 +128,7 @@ public class Sound{
 					www = new WWW(Global.VoiceServer+url+".mp3");
 					yield return www;
 					
-					if(www.isDone) 
+					if(www.isDone && string.IsNullOrEmpty(www.error))
 					{
 						Stream ms = new MemoryStream(www.bytes);
 						Mp3FileReader reader = new Mp3FileReader(ms);
@@ -153,7 +152,7 @@ public class Sound{
 					www = new WWW(Global.VoiceServer+url+".mp3");
 					yield return www;
 					
-					if(www.isDone) 
+					if(www.isDone && string.IsNullOrEmpty(www.error))
 					{
 						Stream ms = new MemoryStream(www.bytes);
 						Mp3FileReader reader = new Mp3FileReader(ms);
@@ -181,10 +180,12 @@ public class Sound{
 	public static void CreatFile(byte[] bytes)
 	{
 		Stream stream=file.Create();
-		stream.Write(bytes, 0, bytes.Length);
-		
-		stream.Close();
-		stream.Dispose();
+		try{
+			stream.Write(bytes, 0, bytes.Length);
+		}finally{
+			stream.Close();
+			stream.Dispose();
+		}
 	}
 	public static void Stop(AudioSource audio){
 		try

@@ -154,7 +154,7 @@ public class Tests{
 		Assert.Equal("WordSoundSlow/paul/sen/135/13579",Sound.GetSenPath(13579));
 	}
 
-	// A cached WAV needs no fetch; a failed fetch ends the download before IsDownComplete.
+	// A cached WAV needs no fetch; a failed fetch writes no WAV and the download goes on.
 	[Fact]
 	public void DownNetAudioPreloadsTwoWordsThenTheRestAsWavs(){
 		List<AppData.WordInfo> words=Words("file:///"+Voice);
@@ -175,7 +175,7 @@ public class Tests{
 		Assert.NotNull(words[0].WordAudio);
 		Words("file:///nowhere/");
 		Download(true);
-		Assert.False(Sound.IsDownComplete);
+		Assert.True(Sound.IsDownComplete);
 	}
 
 	[Fact]

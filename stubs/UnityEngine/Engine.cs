@@ -65,12 +65,13 @@ namespace UnityEngine
 		}
 	}
 
-	// Fetches at once: http through HttpClient, file:/// from disk. isDone is true once the request ends, failed or not.
+	// Fetches at once: http through HttpClient, file:/// from disk. isDone is true once the request ends; error is set if it failed.
 	public class WWW
 	{
 		static HttpClient http = new HttpClient();
 		public bool isDone;
 		public byte[] bytes = new byte[0];
+		public string error;
 		string url;
 
 		public WWW(string url)
@@ -78,11 +79,12 @@ namespace UnityEngine
 			this.url = url;
 			try
 			{
-				bytes = url.StartsWith("file:///") ? File.ReadAllBytes(url.Substring(8)) : http.GetAsync(url).Result.Content.ReadAsByteArrayAsync().Result;
+				bytes = url.StartsWith("file:///") ? File.ReadAllBytes(url.Substring(8)) : http.GetAsync(url).Result.EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync().Result;
 			}
 			catch (Exception e)
 			{
-				Debug.LogError("WWW " + url + ": " + e.Message);
+				error = e.Message;
+				Debug.LogError("WWW " + url + ": " + error);
 			}
 			isDone = true;
 		}
