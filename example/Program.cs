@@ -132,6 +132,6 @@ public class Program{
 		Sound.CreatFile(new byte[]{104,105});
 		WriteLine("CreatFile wrote: "+File.ReadAllText(Sound.file.FullName));
 		WriteLine("Voices: "+Sound.LoadCorrectVoice("kate")+", "+Sound.LoadCorrectVoice("zoe"));
-		return Sound.IsDownComplete ? 0 : 1;
+		return Sound.IsDownComplete && AppData.WordList[2].WordAudio!=null ? 0 : 1;
 	}
 }
