@@ -14,7 +14,7 @@ public class Init : MonoBehaviour
 
 
 	[DllImport("user32.dll",EntryPoint="SetWindowLong")]
-	private  static extern IntPtr SetWindowLong(IntPtr hwnd, int _nIndex, int dwNewLong);
+	private  static extern IntPtr SetWindowLong(IntPtr hwnd, int nIndex, int dwNewLong);
 	[DllImport("user32.dll", EntryPoint="SetWindowPos")]
 	private static extern bool SetWindowPos(IntPtr hWnd, int hWndInsertAfter, int X, int Y, int cx, int cy, uint uFlags);
 	[DllImport("user32.dll",EntryPoint="GetForegroundWindow")]
@@ -51,7 +51,7 @@ public class Init : MonoBehaviour
 			SetWindowLong(GetForegroundWindow(),GWL_STYLE, 1);
 			// Moves the window to the Inspector-set screenPosition and sizes it to the monitor's
 			// current resolution; the result is not checked.
-			bool isSucceeded = SetWindowPos(GetForegroundWindow(),0,(int)screenPosition.x,(int)screenPosition.y,Screen.currentResolution.width,Screen.currentResolution.height,SWP_SHOWWINDOW);
+			SetWindowPos(GetForegroundWindow(),0,(int)screenPosition.x,(int)screenPosition.y,Screen.currentResolution.width,Screen.currentResolution.height,SWP_SHOWWINDOW);
 
 
 		}
@@ -63,10 +63,8 @@ public class Init : MonoBehaviour
 		}
 		if (File.Exists(Global.DebugFile))
 		{ 
-			// Existence is checked on Global.DebugFile but the text is read from config.txt, so
-			// both must refer to the same file for debug mode to switch on.
-			string x = File.ReadAllText("config.txt");
-			if (x.IndexOf("DEBUGMODE=1") != -1)
+			string config = File.ReadAllText(Global.DebugFile);
+			if (config.IndexOf("DEBUGMODE=1") != -1)
 				Global.DebugMode = 1;
 		}
 	}   
