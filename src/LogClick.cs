@@ -6,8 +6,8 @@ public class LogClick : MonoBehaviour {
     void Start () {
         // Needs a GameObject named LogButton with a Button component in the scene, or Start
         // throws.
-        Button HelpButton = GameObject.Find ("LogButton").GetComponent<Button>();
-        HelpButton.onClick.AddListener (OnLogClick);
+        Button logButton = GameObject.Find ("LogButton").GetComponent<Button>();
+        logButton.onClick.AddListener (OnLogClick);
     }
 
     void OnLogClick(){
