@@ -29,36 +29,36 @@ public class Sound{
 	public static void LoadChar(AudioSource audio,string c){
 		try
 		{
-			string sd = string.Empty;              
+			string voiceSet = string.Empty;              
 			// Maps each voice engine to one of three built-in character sets; any other engine
-			// leaves sd empty and loads from "audio//char/".
+			// leaves voiceSet empty and loads from "audio//char/".
 			if(Global.User.VoiceEngine=="paul")
 			{
-				sd="paul";
+				voiceSet="paul";
 				
 			}
 			else if(Global.User.VoiceEngine=="kate")
 			{
-				sd="kate";
+				voiceSet="kate";
 			}
 			else if(Global.User.VoiceEngine=="bridget")
 			{
-				sd="bridget";
+				voiceSet="bridget";
 			}
 			else if(Global.User.VoiceEngine=="emily")
 			{
-				sd="bridget";
+				voiceSet="bridget";
 			}
 			else if(Global.User.VoiceEngine=="nancy")
 			{
-				sd="kate";
+				voiceSet="kate";
 			}
 			else if(Global.User.VoiceEngine=="alice")
 			{
-				sd="bridget";
+				voiceSet="bridget";
 			}
 
-			audio.clip = Resources.Load<AudioClip>("audio/"+sd+"/char/"+c);			
+			audio.clip = Resources.Load<AudioClip>("audio/"+voiceSet+"/char/"+c);			
 		}catch(Exception e){
 			Global.Error("LoadChar: "+e.ToString());
 			audio.clip = null;
@@ -205,29 +205,29 @@ public class Sound{
 	public static string GetWordPath(string word){
 		try{
 			word=word.ToLower();
-			int i=0;
+			int wordId=0;
 			foreach(AppData.WordIdInfo wInfo in AppData.WordIdList)
 			{
 				if(wInfo.Word==word)
 				{
-					i=wInfo.WordId;
+					wordId=wInfo.WordId;
 					break;
 				}
 
 			}
-			if(i==0)
+			if(wordId==0)
 				return string.Empty;
 
 			// Files are grouped 100 per folder with a three-digit name, e.g. id 12345 goes to
 			// folder 123 and id 567 to 005; ids of 100000 or more get more digits.
-			int ii=i/100;
+			int folder=wordId/100;
 			string sDir=string.Empty;
-			if(ii<10)
-				sDir="00"+ii.ToString();
-			else if (ii>=10 && ii<100)
-				sDir="0"+ii.ToString();
+			if(folder<10)
+				sDir="00"+folder.ToString();
+			else if (folder>=10 && folder<100)
+				sDir="0"+folder.ToString();
 			else
-				sDir=ii.ToString();
+				sDir=folder.ToString();
 
 			string WordSoundDir="WordSound";
 			// Any EnableVoiceSlow value other than 1 uses the normal-speed folder.
@@ -247,7 +247,7 @@ public class Sound{
 				Directory.CreateDirectory(Application.persistentDataPath+"/"+dir);
 			}
 
-			return dir+"/"+ i.ToString();
+			return dir+"/"+ wordId.ToString();
 		}catch(Exception e){
 			Global.Error("GetCharacterPath: "+e.ToString());
 		}
@@ -255,14 +255,14 @@ public class Sound{
 	}
 	public static string GetSenPath(int senId){
 		try{
-			int ii=senId/100;
+			int folder=senId/100;
 			string sDir=string.Empty;
-			if(ii<10)
-				sDir="00"+ii.ToString();
-			else if (ii>=10 && ii<100)
-				sDir="0"+ii.ToString();
+			if(folder<10)
+				sDir="00"+folder.ToString();
+			else if (folder>=10 && folder<100)
+				sDir="0"+folder.ToString();
 			else
-				sDir=ii.ToString();
+				sDir=folder.ToString();
 			
 			string WordSoundDir="WordSound";
 			if(Global.User.EnableVoiceSlow==0)
